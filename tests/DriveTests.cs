@@ -59,7 +59,7 @@ public class DriveTests : GameTest
         PlayerPrefs.SetInt("Road", 1);
         Do("load GameScene", "tap Cars DeactiveAllAIs", "press UpArrow");
         GameManager manager = Get<GameManager>("GameManager");
-        while (ActiveGate() == null) Engine.Frame();
+        Until(() => ActiveGate() != null);
 
         Assert.Equal("SnowyRoadCheckPoint", ActiveGate().name);
         Assert.True(ActiveGate().transform.position.z > Ambulance.position.z);
@@ -75,14 +75,14 @@ public class DriveTests : GameTest
     {
         Do("load GameScene", "tap Cars DeactiveAllAIs", "press UpArrow");
         GameManager manager = Get<GameManager>("GameManager");
-        while (!Shown("CheckpointFeedBack")) Engine.Frame();
+        Until(() => Shown("CheckpointFeedBack"));
 
         Assert.Equal(100, manager.GetBonus());
         Assert.Equal("+100", Get<TextMesh>("CheckpointBonus").text);
         Assert.Equal("Kontrol Noktası 1", TextOf("CheckpointMessage"));
         Assert.Equal(1, PlayerPrefs.GetInt("CheckPointCount"));
 
-        while (manager.GetBonus() == 100) Engine.Frame();
+        Until(() => manager.GetBonus() != 100);
         Assert.Equal(300, manager.GetBonus());
         Assert.Equal(2, PlayerPrefs.GetInt("CheckPointCount"));
     }
@@ -143,11 +143,13 @@ public class DriveTests : GameTest
         Assert.Equal(1f, Get<CanvasGroup>("Star1").alpha);
         Assert.Equal(0.1f, Get<CanvasGroup>("Star5").alpha);
         int experience = VirtualCurrencyStorage.GetBalance(RemoteStorageAsset.Experience);
+        string timer = Get<GameManager>("GameManager").CircleTimerText.text;
 
         Do("wait 2");
         Assert.Empty(Cars);
         Do("wait 60");
         Assert.Equal(experience, VirtualCurrencyStorage.GetBalance(RemoteStorageAsset.Experience));
+        Assert.Equal(timer, Get<GameManager>("GameManager").CircleTimerText.text);
         Assert.Equal("Toplam Skor : " + (score + bonus), TextOf("TotalScore"));
     }
 

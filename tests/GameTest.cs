@@ -47,6 +47,13 @@ public abstract class GameTest : IDisposable
 
     protected static int Speed { get { return int.Parse(TextOf("Speed")); } }
 
+    // Runs frames until the condition holds, a minute of game time at the most.
+    protected static void Until(Func<bool> condition)
+    {
+        for (int i = 0; i < 3000 && !condition(); i++) Engine.Frame();
+        Assert.True(condition(), "not within a minute");
+    }
+
     // Drives at full gas, steering into the nearest car ahead once faster than 85 km/h, until the game is over.
     protected static void DriveIntoCar()
     {

@@ -356,8 +356,7 @@ namespace UnityEngine
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     BoxCollider b = colliders[j];
-                    Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-                    if ((ra == null && rb == null) || ra == rb || !a.Overlaps(b)) continue;
+                    if ((a.GetComponent<Rigidbody>() == null && b.GetComponent<Rigidbody>() == null) || !a.Overlaps(b)) continue;
                     long key = Math.Min(a._id, b._id) * 100000000L + Math.Max(a._id, b._id);
                     touching.Add(key);
                     if (!_touching.Contains(key)) enter.Add(new[] { a, b });

@@ -31,20 +31,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled = true;
-
-        // The body it moves with: on its object or a parent's.
-        public Rigidbody attachedRigidbody
-        {
-            get
-            {
-                for (Transform t = transform; t != null; t = t.parent)
-                {
-                    Rigidbody rb = t.GetComponent<Rigidbody>();
-                    if (rb != null) return rb;
-                }
-                return null;
-            }
-        }
     }
 
     // A box in world space around the object's position; rotation and scale are left out.
