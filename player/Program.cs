@@ -3,7 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text;
@@ -46,7 +46,7 @@ public static class Commands
         if (words.Count == 0) return "";
         string command = words[0];
         string arg = words.Count > 1 ? words[1] : null;
-        float number;
+        float number = 0f;
         switch (command)
         {
             case "load":
@@ -54,7 +54,7 @@ public static class Commands
                 Engine.Frame();
                 return "";
             case "wait":
-                if (!float.TryParse(arg, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out number)) return "wait takes seconds\n";
+                if (!TryNumber(arg, out number)) return "wait takes seconds\n";
                 Engine.Run(number);
                 return "";
             case "press":
@@ -65,7 +65,7 @@ public static class Commands
                 else Input.Release(key);
                 return "";
             case "tilt":
-                if (!float.TryParse(arg, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out number)) return "tilt takes a number\n";
+                if (!TryNumber(arg, out number)) return "tilt takes a number\n";
                 Input.acceleration = new Vector3(number, 0f, 0f);
                 return "";
             case "tap":
@@ -73,7 +73,8 @@ public static class Commands
             case "type":
                 return Set<InputField>(arg, words, field => field.text = words[2]);
             case "slide":
-                return Set<Slider>(arg, words, slider => slider.value = float.Parse(words[2], System.Globalization.CultureInfo.InvariantCulture));
+                if (words.Count > 2 && !TryNumber(words[2], out number)) return "not a number: " + words[2] + "\n";
+                return Set<Slider>(arg, words, slider => slider.value = number);
             case "click":
                 GameObject clicked = GameObject.Find(arg ?? "");
                 if (clicked == null) return "no such object: " + arg + "\n";
@@ -83,6 +84,11 @@ public static class Commands
                 return Show();
         }
         return "no such command: " + command + "\n";
+    }
+
+    static bool TryNumber(string text, out float number)
+    {
+        return float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out number);
     }
 
     // A UI event is handled in a frame: what it destroys or loads takes effect at that frame's end.
@@ -118,8 +124,7 @@ public static class Commands
         GameObject go = GameObject.Find(name);
         T component = go == null ? null : go.GetComponent<T>();
         if (component == null) return "no " + typeof(T).Name + " named " + name + "\n";
-        try { set(component); }
-        catch (FormatException) { return "not a number: " + words[2] + "\n"; }
+        set(component);
         return "";
     }
 
@@ -128,7 +133,7 @@ public static class Commands
     {
         GameObject go = GameObject.Find(name);
         if (go == null) return "no such object: " + name + "\n";
-        foreach (MonoBehaviour script in go.GetComponents())
+        foreach (MonoBehaviour script in go.GetComponentsInChildren<MonoBehaviour>().Where(b => b.gameObject == go))
         {
             MethodInfo m = script.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
                 .FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (arg == null ? 0 : 1));
@@ -136,7 +141,7 @@ public static class Commands
             object[] args = null;
             if (arg != null)
             {
-                try { args = new[] { Convert.ChangeType(arg, m.GetParameters()[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) }; }
+                try { args = new[] { Convert.ChangeType(arg, m.GetParameters()[0].ParameterType, CultureInfo.InvariantCulture) }; }
                 catch (Exception) { return method + " takes a " + m.GetParameters()[0].ParameterType.Name + ", not " + arg + "\n"; }
             }
             object result;
@@ -148,16 +153,11 @@ public static class Commands
         return "no method " + method + (arg == null ? "()" : "(" + arg + ")") + " on " + name + "\n";
     }
 
-    static IEnumerable<MonoBehaviour> GetComponents(this GameObject go)
-    {
-        return go.GetComponentsInChildren<MonoBehaviour>().Where(b => b.gameObject == go);
-    }
-
     // The screen: active texts, sliders, images, canvas groups, lit lights, bodies, sounds.
     static string Show()
     {
         var s = new StringBuilder();
-        s.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "-- {0} at {1:F2} s\n", Engine.SceneName, Engine.GameTime);
+        s.AppendFormat(CultureInfo.InvariantCulture, "-- {0} at {1:F2} s\n", Engine.SceneName, Engine.GameTime);
         foreach (GameObject go in Engine.SceneObjects().Where(o => o.activeInHierarchy))
         {
             var text = go.GetComponent<Text>();

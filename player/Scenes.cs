@@ -9,8 +9,6 @@ using UnityStandardAssets.ImageEffects;
 
 public static class Scenes
 {
-    public static readonly string[] Names = { "SplashScreen", "MenuScreen", "ExperienceScene", "GameScene", "HospitalScene", "EditorScene" };
-
     public static void Register()
     {
         Engine.RegisterScene("SplashScreen", SplashScreenScene);

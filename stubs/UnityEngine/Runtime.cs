@@ -208,12 +208,6 @@ namespace UnityEngine
         readonly Dictionary<string, bool> _bools = new Dictionary<string, bool>();
 
         public void SetBool(string name, bool value) { _bools[name] = value; }
-
-        public bool GetBool(string name)
-        {
-            bool value;
-            return _bools.TryGetValue(name, out value) && value;
-        }
     }
 
     public class CanvasGroup : Behaviour
