@@ -8,8 +8,6 @@ public class DriveTests : GameTest
 {
     static int Score { get { return int.Parse(Get<TextMesh>("Score").text); } }
 
-    static GameObject[] Cars { get { return GameObject.FindGameObjectsWithTag("car"); } }
-
     static GameObject ActiveGate()
     {
         return GameObject.FindGameObjectsWithTag("CheckPoint").FirstOrDefault();

@@ -45,6 +45,8 @@ public abstract class GameTest : IDisposable
 
     protected static Transform Ambulance { get { return GameObject.Find("Ambulance").transform; } }
 
+    protected static GameObject[] Cars { get { return GameObject.FindGameObjectsWithTag("car"); } }
+
     protected static int Speed { get { return int.Parse(TextOf("Speed")); } }
 
     // Runs frames until the condition holds, a minute of game time at the most.

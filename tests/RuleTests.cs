@@ -5,8 +5,6 @@ using Xunit;
 
 public class RuleTests : GameTest
 {
-    static GameObject[] Cars { get { return GameObject.FindGameObjectsWithTag("car"); } }
-
     static int MiniCrashes()
     {
         LevelUp.instance.IncreaseExperience(0);

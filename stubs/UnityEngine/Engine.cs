@@ -99,11 +99,16 @@ namespace UnityEngine
         {
             if (!_inFrame)
             {
-                if (LoadScene(name) && operation != null) operation.isDone = true;
+                Load(name, operation);
                 return;
             }
             _pendingScene = name;
             _pendingOperation = operation;
+        }
+
+        static void Load(string name, AsyncOperation operation)
+        {
+            if (LoadScene(name) && operation != null) operation.isDone = true;
         }
 
         public static void Run(float seconds)
@@ -156,7 +161,7 @@ namespace UnityEngine
                 AsyncOperation operation = _pendingOperation;
                 _pendingScene = null;
                 _pendingOperation = null;
-                if (LoadScene(name) && operation != null) operation.isDone = true;
+                Load(name, operation);
             }
         }
 
