@@ -55,6 +55,7 @@ public static class Scenes
     {
         AudioSource source = Add<AudioSource>(name, parent);
         source.clip = Clip(name);
+        source.playOnAwake = false;
         return source;
     }
 
@@ -381,8 +382,8 @@ public static class Scenes
         AIController ai = aiCar.AddComponent<AIController>();
         ai.EngineSound = Clip("PassingCar");
         ai.AiSignalsRef = aiCar.AddComponent<AiSignals>();
-        ai.AiSignalsRef.LeftSignal = Obj("LeftSignal", aiCar, -1f, 0, 2f, "Untagged", false);
-        ai.AiSignalsRef.RightSignal = Obj("RightSignal", aiCar, 1f, 0, 2f, "Untagged", false);
+        ai.AiSignalsRef.LeftSignal = Signal("LeftSignal", aiCar, -1f);
+        ai.AiSignalsRef.RightSignal = Signal("RightSignal", aiCar, 1f);
         aiCar.AddComponent<Rigidbody>();
         Box(aiCar, 2f, 1.5f, 4.5f);
         Obj("Body", aiCar).AddComponent<Renderer>();
@@ -420,6 +421,14 @@ public static class Scenes
         manager.CheckPointTracker = tracker;
     }
 
+    // An indicator lamp: a renderer lit amber, hidden until it blinks.
+    static GameObject Signal(string name, GameObject car, float x)
+    {
+        GameObject signal = Obj(name, car, x, 0, 2f, "Untagged", false);
+        signal.AddComponent<Renderer>().material.SetColor("_EmissionColor", new Color(1f, 0.6f, 0f));
+        return signal;
+    }
+
     static void HospitalScene()
     {
         GameObject managerObject = Obj("GameManager");
@@ -429,7 +438,7 @@ public static class Scenes
 
         GameObject ambulance = Obj("Ambulance", null, 0, 0, 0, "ambulance");
         CarControllerHospital car = ambulance.AddComponent<CarControllerHospital>();
-        ambulance.AddComponent<Rigidbody>();
+        ambulance.AddComponent<Rigidbody>().drag = 1f;
         Box(ambulance, 2f, 1.5f, 4.5f);
         car.Patient = Obj("Patient", null, 0, 0, 0, "Untagged", false);
         car.UIProcesses = ui;
@@ -452,5 +461,6 @@ public static class Scenes
         Obj("Car0", null, 0f, 0, 30f, "car");
         Obj("Car1", null, -3.6f, 0, 50f, "car");
         Obj("Car2", null, 3.6f, 0, 10f, "car");
+        Obj("Car3", null, 3.6f, 0, 70f, "car");
     }
 }

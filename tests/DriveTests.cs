@@ -108,13 +108,13 @@ public class DriveTests : GameTest
         Assert.Equal(new[] { 0f, -3.6f, 3.6f, 0f }, Cars.Select(c => c.transform.position.x));
         Assert.Equal(new[] { 80f, 60f, 40f, 20f }, Cars.Select(c => (float)System.Math.Round(c.transform.position.z)));
 
-        bool signalled = false;
-        for (int i = 0; i < 600 && !signalled; i++)
+        GameObject signal = null;
+        for (int i = 0; i < 600 && signal == null; i++)
         {
             Engine.Frame();
-            signalled = Shown("LeftSignal") || Shown("RightSignal");
+            signal = GameObject.Find("LeftSignal") ?? GameObject.Find("RightSignal");
         }
-        Assert.True(signalled);
+        Assert.Contains("Light " + signal.name, Do("show"));
         Assert.True(Cars.All(c => c.transform.position.z > 100f));
 
         AudioSource.Played.Clear();
@@ -154,7 +154,9 @@ public class DriveTests : GameTest
     [Fact]
     public void AfterTheRunResumePostCashPauseSirenAndGodMode()
     {
+        PlayerPrefs.SetFloat("MenuVolume", 0.5f);
         Do("load GameScene");
+        Assert.Contains("Sound playing: GamePlayMusic (volume 0.50", Do("show"));
         DriveIntoCar();
         int total = int.Parse(TextOf("TotalScore").Split(':')[1]);
 
@@ -177,6 +179,7 @@ public class DriveTests : GameTest
         Assert.Equal(1f, Time.timeScale);
         Assert.True(Get<Button>("PauseButton").interactable);
 
+        Assert.False(Get<AudioSource>("Siren").isPlaying);
         Do("click Ambulance");
         Assert.True(Get<AudioSource>("Siren").isPlaying);
         Assert.Equal(Color.red, Get<Image>("SirenButton").color);

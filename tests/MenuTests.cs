@@ -42,12 +42,12 @@ public class MenuTests : GameTest
     public void SettingsMarkTheControlAndSaveTheVolumes()
     {
         Do("load MenuScreen", "tap MenuManager ActivateCanvas 1", "tap Settings SelectController 1", "tap Settings SelectControl");
+        AudioSource music = Get<AudioSource>("SoundManager");
+        Assert.True(music.isPlaying);
         Assert.Equal(Color.green, Get<Image>("GamePadButton").color);
         Assert.Equal(Color.white, Get<Image>("TiltButton").color);
 
         Do("slide MenuVolume 0.5", "slide FXVolume 0.8", "tap Settings ApplyVolume");
-        AudioSource music = Get<AudioSource>("SoundManager");
-        Assert.True(music.isPlaying);
         Assert.Equal(0.5f, music.volume);
 
         Do("tap Settings BackToMenu", "tap MenuManager ActivateCanvas 1", "tap Settings PrepareControlScene");

@@ -12,20 +12,28 @@ public class SceneTests : GameTest
         Do("load HospitalScene", "tap Ambulance GasDown", "wait 2");
         Assert.True(Ambulance.position.z > 5f);
 
-        Do("tilt 1");
         bool bounced = false;
-        for (int i = 0; i < 300; i++)
+        foreach (int tilt in new[] { 1, -1 })
         {
-            float x = Ambulance.position.x;
-            Engine.Frame();
-            bounced |= x - Ambulance.position.x > 1f;
+            Do("tilt " + tilt);
+            for (int i = 0; i < 1000; i++)
+            {
+                float x = Ambulance.position.x;
+                Engine.Frame();
+                bounced |= Mathf.Abs(x - Ambulance.position.x) > 1f;
+                Assert.InRange(Ambulance.position.x, -6f, 6f);
+            }
         }
         Assert.True(bounced);
 
-        float handOver = Ambulance.position.x;
-        Do("tilt 0", "tap Ambulance HospitalAnimation", "wait 2");
-        Assert.True(GameObject.Find("Patient").transform.position.x > handOver + 5f);
-        Do("wait 4.1");
+        Do("tilt 0", "tap Ambulance GasUp", "wait 15");
+        Vector3 stop = Ambulance.position;
+        Do("tap Ambulance HospitalAnimation", "wait 2.9");
+        Assert.InRange(GameObject.Find("Patient").transform.position.x, stop.x + 14f, stop.x + 15f);
+        Do("wait 2.9");
+        Assert.InRange(GameObject.Find("Patient").transform.position.x, stop.x, stop.x + 1f);
+        Assert.Equal(stop, Ambulance.position);
+        Do("wait 0.2");
         Assert.False(Shown("Patient"));
     }
 
@@ -39,8 +47,8 @@ public class SceneTests : GameTest
 
         EditorWin.Pattern[] patterns = JsonReader.Deserialize<EditorWin.Pattern[]>(File.ReadAllText(Path.Combine(folder, "Patterns.txt")));
         Assert.Equal(new[] { 0, 1, 2, 3, 7 }, patterns.Select(p => p.PatternId));
-        Assert.Equal(new[] { 50f, 30f, 10f }, patterns[4].PatternTransforms.Select(t => t.Z));
-        Assert.Equal(new[] { -3.6f, 0f, 3.6f }, patterns[4].PatternTransforms.Select(t => t.X));
+        Assert.Equal(new[] { 70f, 50f, 30f, 10f }, patterns[4].PatternTransforms.Select(t => t.Z));
+        Assert.Equal(new[] { 3.6f, -3.6f, 0f, 3.6f }, patterns[4].PatternTransforms.Select(t => t.X));
         Directory.Delete(folder, true);
     }
 

@@ -1,5 +1,6 @@
 // Stand-in for Unity's player loop: scenes that the start registers, frames of simulated game time,
-// the messages (Awake, Start, Update, FixedUpdate, triggers), coroutines and the physics step.
+// the messages (Awake, Start, Update, FixedUpdate, triggers), coroutines, the physics step and
+// the audio sources that play on awake.
 // Engine is what the start drives; the rest is what the game's scripts call.
 using System;
 using System.Collections;
@@ -305,7 +306,9 @@ namespace UnityEngine
             if (!go.InScene || !go.activeInHierarchy) return;
             foreach (Component c in go._components.ToArray())
             {
+                var source = c as AudioSource;
                 if (c is MonoBehaviour) DoAwake((MonoBehaviour)c);
+                else if (source != null && source.playOnAwake && source.enabled && source.clip != null) source.Play();
             }
         }
 

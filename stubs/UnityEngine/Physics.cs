@@ -10,6 +10,7 @@ namespace UnityEngine
         Vector3 _angularVelocity;
 
         public Vector3 velocity;
+        public float drag;
 
         public Vector3 position { get { return transform.position; } set { transform.position = value; } }
         public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
@@ -19,9 +20,11 @@ namespace UnityEngine
         // Torque in the body's own space, turning it at a rate that grows with each push (degrees).
         public void AddRelativeTorque(Vector3 torque) { _angularVelocity += torque * Engine.FixedStep; }
 
+        // Drag takes a share of the velocity each step, in proportion to drag × step.
         internal void Step(float step)
         {
             velocity += _acceleration * step;
+            velocity -= velocity * System.Math.Min(1f, drag * step);
             _acceleration = Vector3.zero;
             transform.position += velocity * step;
             if (_angularVelocity != Vector3.zero) transform.Rotate(_angularVelocity * step);

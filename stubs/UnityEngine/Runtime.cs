@@ -159,6 +159,7 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1f;
         public float pitch = 1f;
+        public bool playOnAwake = true;
         public bool isPlaying { get; private set; }
 
         public void Play() { isPlaying = true; }
