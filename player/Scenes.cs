@@ -371,9 +371,16 @@ public static class Scenes
             roads.Add(road);
         }
 
-        // The traffic: its spots move ahead with the road pieces.
+        // The traffic, and the lane pieces that tell each car its lane (3 × row + lane, lane 0 right),
+        // 42 rows from 150 behind to 96 ahead: they move ahead with the road.
         GameObject roadPieces = Obj("RoadPieces");
         roadPieces.AddComponent<LaneCapacityControl>().RoadPieces = new bool[126];
+        for (int i = 0; i < 126; i++)
+        {
+            GameObject piece = Obj("RoadPiece" + i, roadPieces, 3.6f - 3.6f * (i % 3), 0, -150f + 6f * (i / 3));
+            Box(piece, 3.6f, 2f, 6f);
+            piece.AddComponent<RoadPiece>().PieceNumber = i;
+        }
         car.AmbulanceContainers = new List<Transform>();
         for (int i = 0; i < 3; i++) car.AmbulanceContainers.Add(Obj("AmbulanceContainer" + i, roadPieces, (i - 1) * 3.6f, 0, 0).transform);
 

@@ -108,13 +108,21 @@ public class DriveTests : GameTest
         Assert.Equal(new[] { 0f, -3.6f, 3.6f, 0f }, Cars.Select(c => c.transform.position.x));
         Assert.Equal(new[] { 80f, 60f, 40f, 20f }, Cars.Select(c => (float)System.Math.Round(c.transform.position.z)));
 
+        // With the ambulance in the middle, a middle-lane car signals left and ends left of the middle;
+        // the right-lane car keeps its lane.
+        Transform right = Cars[2].transform;
         GameObject signal = null;
         for (int i = 0; i < 600 && signal == null; i++)
         {
             Engine.Frame();
-            signal = GameObject.Find("LeftSignal") ?? GameObject.Find("RightSignal");
+            signal = GameObject.Find("LeftSignal");
         }
-        Assert.Contains("Light " + signal.name, Do("show"));
+        Assert.Contains("Light LeftSignal", Do("show"));
+        Transform turning = signal.transform.parent;
+        Assert.InRange(turning.position.x, -0.5f, 0.5f);
+        Do("wait 4");
+        Assert.True(turning.position.x < -2f);
+        Assert.Equal(3.6f, right.position.x);
         Assert.True(Cars.All(c => c.transform.position.z > 100f));
 
         AudioSource.Played.Clear();

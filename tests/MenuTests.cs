@@ -85,13 +85,14 @@ public class MenuTests : GameTest
     [Fact]
     public void JackpotAddsTheSpunDigitsAsCoinsThenReturnsToTheMenu()
     {
-        Do("load MenuScreen", "tap DailyBonus Jackpot", "wait 4");
+        Do("load MenuScreen", "tap DailyBonus Jackpot");
+        Until(() => Shown("Coin"));
         Bonus bonus = Get<Bonus>("DailyBonus");
         int won = int.Parse(TextOf("CoinText"));
         Assert.Equal(won, int.Parse(bonus.Hundreds.text + bonus.Tens.text + bonus.Units.text));
         Assert.Equal(won, Coins);
 
-        Do("wait 3");
+        Do("wait 3.5");
         Assert.False(Shown("DailyBonus"));
         Assert.True(Shown("MainMenu"));
     }

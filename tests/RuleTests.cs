@@ -100,8 +100,20 @@ public class RuleTests : GameTest
     [Fact]
     public void LaneChecksStayInsideTheRoadAndPickAFreeSide()
     {
+        LaneCapacityControl.WhereIsAmbulance = -1;
         Do("load GameScene");
         LaneCapacityControl lanes = Get<LaneCapacityControl>("RoadPieces");
+        Assert.Equal(1, LaneCapacityControl.WhereIsAmbulance % 3);
+
+        // A car in the right lane of row 40 marks piece 3 × 40 + 0 alone, and clears it on leaving.
+        float row40 = lanes.transform.position.z - 150f + 6f * 40;
+        Cars[0].transform.position = new Vector3(3.6f, 0, row40 - 1f);
+        Do("wait 0.05");
+        Assert.Equal(new[] { 120 }, Enumerable.Range(114, 12).Where(lanes.GetValue));
+        Cars[0].transform.position = new Vector3(3.6f, 0, row40 + 100f);
+        Do("wait 0.05");
+        Assert.False(lanes.GetValue(120));
+
         lanes.Setvalue(125, true);
         Assert.True(lanes.GetValue(125));
         Assert.False(lanes.GetValue(126));

@@ -344,13 +344,18 @@ namespace UnityEngine
         static void PhysicsStep()
         {
             var colliders = new List<BoxCollider>();
+            var bodies = new List<bool>();
             foreach (GameObject go in Objects.ToArray())
             {
                 if (!go.InScene || !go.activeInHierarchy) continue;
                 foreach (Component c in go._components)
                 {
                     if (c is Rigidbody) ((Rigidbody)c).Step(FixedStep);
-                    else if (c is BoxCollider && ((BoxCollider)c).enabled) colliders.Add((BoxCollider)c);
+                    else if (c is BoxCollider && ((BoxCollider)c).enabled)
+                    {
+                        colliders.Add((BoxCollider)c);
+                        bodies.Add(go.GetComponent<Rigidbody>() != null);
+                    }
                 }
             }
 
@@ -364,7 +369,7 @@ namespace UnityEngine
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
                     BoxCollider b = colliders[j];
-                    if ((a.GetComponent<Rigidbody>() == null && b.GetComponent<Rigidbody>() == null) || !a.Overlaps(b)) continue;
+                    if ((!bodies[i] && !bodies[j]) || !a.Overlaps(b)) continue;
                     long key = Math.Min(a._id, b._id) * 100000000L + Math.Max(a._id, b._id);
                     touching.Add(key);
                     if (!_touching.Contains(key)) enter.Add(new[] { a, b });
