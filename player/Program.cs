@@ -27,9 +27,10 @@ public static class Program
         }
     }
 
-    // As the game starts: the data folder, the screen, the scenes, and the first scene loaded.
+    // As the game starts: invariant number formats, the data folder, the screen, the scenes, and the first scene loaded.
     public static void Start()
     {
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         Application.dataPath = Scenes.FindAssets();
         Screen.dpi = 160f;
         Scenes.Register();

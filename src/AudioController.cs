@@ -71,9 +71,9 @@ public class AudioController : MonoBehaviour {
 		if(_isBrakeable){
 			AudioSource.PlayClipAtPoint(BrakeSound, transform.position);
 			_isBrakeable = false;
+			yield return new WaitForSeconds(5f);
+			_isBrakeable = true;
 		}
-		yield return new WaitForSeconds(5f);
-		_isBrakeable = true;
 
 	}
 

@@ -79,6 +79,10 @@ public class DriveTests : GameTest
         Assert.Equal("+100", Get<TextMesh>("CheckpointBonus").text);
         Assert.Equal("Kontrol Noktası 1", TextOf("CheckpointMessage"));
         Assert.Equal(1, PlayerPrefs.GetInt("CheckPointCount"));
+        // Put back before the same gate and through it again: it counts once.
+        Ambulance.position -= new Vector3(0, 0, 6);
+        Do("wait 1");
+        Assert.Equal(1, PlayerPrefs.GetInt("CheckPointCount"));
 
         Until(() => manager.GetBonus() != 100);
         Assert.Equal(300, manager.GetBonus());

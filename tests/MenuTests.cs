@@ -106,6 +106,7 @@ public class MenuTests : GameTest
 
         Do("type GiftCode s15-af1ml", "tap Gift UseCode");
         Assert.Equal(Color.green, Get<InputField>("GiftCode").textComponent.color);
+        Do("tap Gift UseCode");
         Assert.Equal(10000, Coins);
         Do("wait 5");
         Assert.False(Shown("Gift"));

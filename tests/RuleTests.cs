@@ -136,6 +136,39 @@ public class RuleTests : GameTest
         AISpawnController spawn = Get<AISpawnController>("Cars");
         spawn.ForceResetPositions();
         Assert.Equal(new[] { 3.6f, 0f, -3.6f, 3.6f }, spawn.AICoordinates.Take(4).Select(t => t.localPosition.x));
+        Assert.Equal(new[] { 75f, 55f, 35f, 15f }, spawn.AICoordinates.Take(4).Select(t => t.localPosition.z));
+    }
+
+    [Fact]
+    public void AResumedRunPostsOnlyItsNewBonusAndExperience()
+    {
+        Do("load GameScene", "tap Cars DeactiveAllAIs", "press UpArrow");
+        GameManager manager = Get<GameManager>("GameManager");
+        Until(() => manager.GetBonus() == 100);
+        PlaceCar(0, 3f);
+        Do("wait 2.1");
+        int first = int.Parse(TextOf("TotalScore").Split(':')[1]);
+
+        Do("tap Ambulance WatchVideoAndResume", "tap Cars DeactiveAllAIs", "release UpArrow", "wait 0.1", "press UpArrow");
+        Until(() => PlayerPrefs.GetInt("CheckPointCount") == 2);
+        int experience = VirtualCurrencyStorage.GetBalance(RemoteStorageAsset.Experience);
+        PlaceCar(0, 3f);
+        Do("wait 2.1");
+        int score = int.Parse(TextOf("RunScore").Split(':')[1]);
+        int total = int.Parse(TextOf("TotalScore").Split(':')[1]);
+        Assert.Equal("Bonus : " + (manager.GetBonus() - 100), TextOf("RunBonus"));
+        Assert.Equal(score + manager.GetBonus() - 100, total);
+        // Two checkpoints in the run, no mini crash: the points new since the first post, as experience.
+        Assert.Equal(2 * ((total - first) / 10) * 10, VirtualCurrencyStorage.GetBalance(RemoteStorageAsset.Experience) - experience);
+    }
+
+    [Fact]
+    public void ATimerResetTakesTheNextTime()
+    {
+        Do("load GameScene", "tap Cars DeactiveAllAIs");
+        Get<GameManager>("GameManager").CheckpointAddTime = new[] { 120, 100, 80 };
+        Do("tap GameManager ResetCheckPointTimer");
+        Assert.Equal("99", TextOf("Timer"));
     }
 
     [Fact]

@@ -43,10 +43,11 @@ public class SceneTests : GameTest
         string folder = Directory.CreateTempSubdirectory().FullName;
         File.Copy(Path.Combine(Application.dataPath, "Patterns.txt"), Path.Combine(folder, "Patterns.txt"));
         Application.dataPath = folder;
-        Do("load EditorScene", "tap EditorWin Save 7");
+        Do("load EditorScene", "tap EditorWin Save 7", "tap EditorWin Save 2");
 
         EditorWin.Pattern[] patterns = JsonReader.Deserialize<EditorWin.Pattern[]>(File.ReadAllText(Path.Combine(folder, "Patterns.txt")));
         Assert.Equal(new[] { 0, 1, 2, 3, 7 }, patterns.Select(p => p.PatternId));
+        Assert.Equal(new[] { 70f, 50f, 30f, 10f }, patterns[2].PatternTransforms.Select(t => t.Z));
         Assert.Equal(new[] { 70f, 50f, 30f, 10f }, patterns[4].PatternTransforms.Select(t => t.Z));
         Assert.Equal(new[] { 3.6f, -3.6f, 0f, 3.6f }, patterns[4].PatternTransforms.Select(t => t.X));
         Directory.Delete(folder, true);

@@ -451,6 +451,7 @@ public class AIController : MonoBehaviour {
 
 	private IEnumerator SpeedUp()
 	{
+		_isCoroutineWorks = true;
 		int i = 0;
 		while (i<3) 
 		{
@@ -466,6 +467,7 @@ public class AIController : MonoBehaviour {
 			yield return new WaitForSeconds(0.5f);
 			j++;
         }
+		_isCoroutineWorks = false;
 
 	}
 

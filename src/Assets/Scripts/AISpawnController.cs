@@ -133,7 +133,7 @@ public class AISpawnController : MonoBehaviour
 			_cars[i].SetActive(true);
 			_cars[i].transform.position = new Vector3(AICoordinates[i].localPosition.x , 0 , AICoordinates[i].position.z);
         	_cars[i].GetComponent<AIController>().Reset();
-			AICoordinates[i].localPosition = new Vector3 (_transformPatterns[PlayerPrefs.GetInt("pattern")].PatternTransforms [i].X, 0f, _transformPatterns[_patternSpecifier].PatternTransforms[i].Z);
+			AICoordinates[i].localPosition = new Vector3 (_transformPatterns[PlayerPrefs.GetInt("pattern")].PatternTransforms [i].X, 0f, _transformPatterns[PlayerPrefs.GetInt("pattern")].PatternTransforms[i].Z);
 		}
 
 		SetResetPCount((byte)0);

@@ -42,6 +42,8 @@ public class CarController : MonoBehaviour
     private UIProcesses _uiProcesses;
     private bool _godMode;
     private int _score;
+    private int _postedBonus;
+    private int _postedScore;
     private SepiaTone _sepiaTone;
     private AISpawnController _aiSpawnController;
     private bool _isCrashed;
@@ -208,7 +210,7 @@ public class CarController : MonoBehaviour
     }
     void ApplySoundFX()
     {
-        _selectedAmbulance = 2;
+        _selectedAmbulance = PlayerPrefs.GetInt("SelectedAmbulance");
         EngineSoundSource.clip = EngineSounds[_selectedAmbulance];
         EngineSoundSource.volume = EngineSoundSource.volume * PlayerPrefs.GetFloat("FXVolume");
         EngineSoundSource.Play();
@@ -394,7 +396,7 @@ public class CarController : MonoBehaviour
         if (!_isCrashed)
         {
             StartCoroutine("CameraCrashEffect");
-            BonusText.text = LocalizationManager.instance.GetWord("Bonus") + " : " + _gameManager.GetBonus();
+            BonusText.text = LocalizationManager.instance.GetWord("Bonus") + " : " + (_gameManager.GetBonus() - _postedBonus);
             NormalScore.text = LocalizationManager.instance.GetWord("Score") + " : " + _score / _divideScore;
             StartCoroutine("AddBonusToScore", _score / _divideScore);
             PostScore();
@@ -408,7 +410,7 @@ public class CarController : MonoBehaviour
     /// </summary>
     public void SetIntToTexts()
     {
-        BonusText.text = LocalizationManager.instance.GetWord("Bonus") + " : " + _gameManager.GetBonus();
+        BonusText.text = LocalizationManager.instance.GetWord("Bonus") + " : " + (_gameManager.GetBonus() - _postedBonus);
         NormalScore.text = LocalizationManager.instance.GetWord("Score") + " : " + _score / _divideScore;
         StartCoroutine("AddBonusToScore", _score / _divideScore);
         PostScore();
@@ -429,7 +431,7 @@ public class CarController : MonoBehaviour
     /// </summary>
     IEnumerator AddBonusToScore(int tempScore)
     {
-        int amount = _gameManager.GetBonus();
+        int amount = _gameManager.GetBonus() - _postedBonus;
         for (int i = 0; i < amount; i++)
         {
             tempScore++;
@@ -444,7 +446,8 @@ public class CarController : MonoBehaviour
 
     public void PostScore()
     {
-        _score += _gameManager.GetBonus() * _divideScore;
+        _score += (_gameManager.GetBonus() - _postedBonus) * _divideScore;
+        _postedBonus = _gameManager.GetBonus();
         PlayerPrefs.SetInt("ScoreTemp", _score);
         int bestScore = PlayerPrefs.GetInt("BestScore");
 
@@ -461,8 +464,9 @@ public class CarController : MonoBehaviour
             PlayerPrefs.SetInt("BestScore", _score / _divideScore);
         }
 
-        LevelUp.instance.IncreaseExperience(_score / _divideScore);
+        LevelUp.instance.IncreaseExperience(_score / _divideScore - _postedScore);
         LevelUp.instance.AddExperience();
+        _postedScore = _score / _divideScore;
         LastScore.text = LocalizationManager.instance.GetWord("TotalScore") + " : " + _score / _divideScore;
     }
     /// <summary>
@@ -538,9 +542,10 @@ public class CarController : MonoBehaviour
     }
     IEnumerator HideFearlessText()
     {
+        Vector3 fearlessTextScale = FearlessText.transform.localScale;
         iTween.ScaleTo(FearlessText.gameObject, new Vector3(0.55f, 0.55f, 0.55f), 0.2f);
         yield return new WaitForSeconds(0.2f);
-        iTween.ScaleTo(FearlessText.gameObject, new Vector3(0.55f, 0.55f, 0.55f), 0.2f);
+        iTween.ScaleTo(FearlessText.gameObject, fearlessTextScale, 0.2f);
         yield return new WaitForSeconds(0.2f);
         FearlessText.text = "";
     }

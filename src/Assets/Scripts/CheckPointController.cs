@@ -20,6 +20,7 @@ public class CheckPointController : MonoBehaviour
             GameManager.StartCoroutine(GameManager.IncreaseBonus());
             Achivements.instance.IncreaseCheckPoint();
             GameManager.ResetCheckList();
+            _colliderCounter++;
 
         }
     }

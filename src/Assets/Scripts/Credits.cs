@@ -12,9 +12,11 @@ public class Credits : MonoBehaviour
     public GameObject CreditsButton;
     public GameObject ApplyButton;
     public GameObject CreditsTextLastPos;
+    private Vector3 _creditsTextStartPos;
     void Start()
     {
         CreditsPanel.SetActive(false);
+        _creditsTextStartPos = CreditsText.transform.position;
     }
     public void PrepareCredits()
     {
@@ -31,6 +33,7 @@ public class Credits : MonoBehaviour
     IEnumerator SlidingText()
     {
         Transform creditsTransform = CreditsText.transform;
+        creditsTransform.position = _creditsTextStartPos;
 
         while (true)
         {

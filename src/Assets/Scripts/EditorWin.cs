@@ -44,7 +44,7 @@ public class EditorWin : MonoBehaviour
     public void Save(int id)
     {
         
-        List<Pattern> tempPatterns = new List<Pattern>(JsonReader.Deserialize<Pattern[]>(TextAssetT.text));
+        List<Pattern> tempPatterns = new List<Pattern>(JsonReader.Deserialize<Pattern[]>(File.ReadAllText(Application.dataPath + "/Patterns.txt")));
         var tempPattern = new Pattern {PatternId = id};
 
         GameObject[] spots = GameObject.FindGameObjectsWithTag("car");
@@ -100,9 +100,10 @@ public class EditorWin : MonoBehaviour
         File.WriteAllText(Application.dataPath + "/Patterns.txt", string.Empty);
 
 
-        if (patterns.Find(item => item == pattern) != null)
+        Pattern saved = patterns.Find(item => item.PatternId == pattern.PatternId);
+        if (saved != null)
         {
-            patterns.Remove(pattern);
+            patterns.Remove(saved);
         }
 
         patterns.Add(pattern);

@@ -35,7 +35,7 @@ public class FontResizer : MonoBehaviour
         {
             Destroy(gameObject);
         }
-        _screenDpi = Screen.dpi;
+        _screenDpi = Screen.dpi > 0 ? Screen.dpi : REFERENCE_DPI;
     }
 
 

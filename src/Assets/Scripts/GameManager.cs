@@ -183,7 +183,6 @@ public class GameManager : MonoBehaviour
     public void ResetCheckPointTimer()
     {
         StopCoroutine("StartCheckpointTimer");
-        _checkpointPointer++;
         StartCoroutine("StartCheckpointTimer");
         Achivements.instance.IncreaseCheckPoint();
     }

@@ -29,9 +29,10 @@ public class GiftController : MonoBehaviour
 	public void UseCode ()
 	{
 		string code = Inputfield.text;
-		if (code == _specialGift) {
+		if (code == _specialGift && VirtualCurrencyStorage.GetBalance (RemoteStorageAsset.SpecialGift) == 0) {
 			Inputfield.textComponent.color = Color.green;
 			VirtualCurrencyStorage.Add (RemoteStorageAsset.COIN_CURRENCY, 10000);
+			VirtualCurrencyStorage.SetBalance (RemoteStorageAsset.SpecialGift, 1);
 			StartCoroutine (GiftIsAdded ());
 
 		} else
@@ -47,7 +48,6 @@ public class GiftController : MonoBehaviour
 		iTween.ScaleTo (GiftFeedBackText.gameObject, new Vector3 (1f, 1f, 1f), 1.5f);
 		yield return new WaitForSeconds (1.5f);
 		GiftFeedBackText.gameObject.SetActive (false);
-		VirtualCurrencyStorage.SetBalance (RemoteStorageAsset.SpecialGift, 1);
 		yield return new WaitForSeconds (1f);
 		Destroy (Inputfield.gameObject);
 		Destroy (GiftFeedBackText.gameObject);
