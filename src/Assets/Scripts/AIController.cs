@@ -518,7 +518,6 @@ public class AIController : MonoBehaviour {
 			i++;
         }
 
-		int loopCount = 0;
 		int j = 0;
 		while (j < 5) 
 		{
@@ -532,7 +531,6 @@ public class AIController : MonoBehaviour {
 					int k = 0;
 					while (k < 5) 
 					{
-						loopCount++;
 						if(waitTime>1)
 						{
 							_transform.Rotate(Vector3.up, miniAngle*direction);
@@ -556,7 +554,6 @@ public class AIController : MonoBehaviour {
 				int k = 0;
 				while (k < 5) 
 				{
-					loopCount++;
 					if(waitTime>1)
 					{
 						_transform.Rotate(Vector3.up, miniAngle*direction);

@@ -73,8 +73,7 @@ public class AISpawnController : MonoBehaviour
 	{
         for (int i = 0; i < _carCaountForStart; i++)
         {
-            int carSpecifier = 0;
-            carSpecifier = Random.Range(0, ArtificalIntelligences.Count);
+            int carSpecifier = Random.Range(0, ArtificalIntelligences.Count);
 
 			_cars.Add(Instantiate(ArtificalIntelligences[carSpecifier], new Vector3(0, 0, 0), Quaternion.identity)as GameObject);
 			

@@ -180,7 +180,6 @@ public class CarController : MonoBehaviour
         _boxCollider = GetComponent<BoxCollider>();
         _sepiaTone.enabled = false;
         _gasDown = false;
-        _roadLimit = 5.0f;
         _roadLimit = 5.0f - _boxCollider.size.x / 2;
         _ambulanceTransform = transform;
         _minSpeed = 10.0f;
@@ -494,7 +493,6 @@ public class CarController : MonoBehaviour
         _isLeft = false;
         _isRight = false;
         _gasDown = false;
-        _brakeDown = false;
         _brakeDown = false;
     }
 
@@ -922,8 +920,6 @@ public class CarController : MonoBehaviour
         _brakeDown = false;
 
         StartCoroutine("BrakeEffectFix");
-
-        var BrakesRenderer = BrakeLights[_selectedAmbulance].GetComponentsInChildren<Renderer>();
 
         _brakeMaterials[0].SetColor("_EmissionColor", Color.black);
         _brakeMaterials[1].SetColor("_EmissionColor", Color.black);

@@ -26,8 +26,7 @@ public class Credits : MonoBehaviour
         string VisualArtist = "\nJamie Lake - " + LocalizationManager.instance.GetWord("VisualArtist");
         string VisualArtist1 = "\nRobin Fields - " + LocalizationManager.instance.GetWord("VisualArtist");
         string Tester = "\nTaylor Stone - " + LocalizationManager.instance.GetWord("Tester");
-        string result = DevelopmentManager + Monetize + LeadDeveloper + VisualArtist + VisualArtist1 + Tester;
-        CreditsText.text = result;
+        CreditsText.text = DevelopmentManager + Monetize + LeadDeveloper + VisualArtist + VisualArtist1 + Tester;
         StartCoroutine("SlidingText");
     }
     IEnumerator SlidingText()

@@ -81,9 +81,7 @@ public class GameManager : MonoBehaviour
     }
     public void ResetCheckList()
     {
-        int total_checkpoint = CheckList.Length;
-
-        for(int i = 0; i < total_checkpoint; i++)
+        for(int i = 0; i < CheckList.Length; i++)
         {
             CheckList[i] = false;
         }
@@ -172,9 +170,7 @@ public class GameManager : MonoBehaviour
 
     void SelectGamePlayMusic()
     {
-        float tempVolume = CameraSoundSource.volume;
-        tempVolume = tempVolume * PlayerPrefs.GetFloat("MenuVolume");
-        CameraSoundSource.volume = tempVolume;
+        CameraSoundSource.volume = CameraSoundSource.volume * PlayerPrefs.GetFloat("MenuVolume");
     }
     public void ResetCheckPointCounter()
     {
@@ -218,8 +214,6 @@ public class GameManager : MonoBehaviour
     {
         _checkpointCounter++;
 
-        float tempFilledAmount = CheckPointTracker.fillAmount;
-        float tempChangedAmount = (float)_checkpointCounter / CheckpointCounters[_checkPointLevel];
         if (_checkpointCounter > CheckpointCounters[_checkPointLevel])
         {
             Roads[2].GetComponent<RoadActivater>().ActivateRoadType(_selectedRoad);

@@ -5,6 +5,6 @@ public class RotateWheel : MonoBehaviour {
     public Rigidbody Rigidbody;
 
 	void Update () {
-        Rigidbody.AddRelativeTorque(Vector3.right * -30); ;
+        Rigidbody.AddRelativeTorque(Vector3.right * -30);
 	}
 }
