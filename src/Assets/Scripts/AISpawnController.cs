@@ -75,7 +75,7 @@ public class AISpawnController : MonoBehaviour
         {
             int carSpecifier = Random.Range(0, ArtificalIntelligences.Count);
 
-			_cars.Add(Instantiate(ArtificalIntelligences[carSpecifier], new Vector3(0, 0, 0), Quaternion.identity)as GameObject);
+			_cars.Add(Instantiate(ArtificalIntelligences[carSpecifier], new Vector3(0, 0, 0), Quaternion.identity));
 			
 			_cars[i].GetComponent<AIController>().SetCarId(i);
 			_cars[i].SetActive(false);
@@ -135,7 +135,7 @@ public class AISpawnController : MonoBehaviour
 			AICoordinates[i].localPosition = new Vector3 (_transformPatterns[PlayerPrefs.GetInt("pattern")].PatternTransforms [i].X, 0f, _transformPatterns[PlayerPrefs.GetInt("pattern")].PatternTransforms[i].Z);
 		}
 
-		SetResetPCount((byte)0);
+		SetResetPCount(0);
 
 	}
 
@@ -147,7 +147,7 @@ public class AISpawnController : MonoBehaviour
 			ChangePattern(_patternSpecifier);
 			StartCoroutine("WaitAndAdd");
 			_resetPositionLimit = 0;
-			SetResetPCount((byte)0);
+			SetResetPCount(0);
 
 			_gameManager.ResetCheckList();
 			StartCoroutine("WaitAndReset");

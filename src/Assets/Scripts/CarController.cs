@@ -1010,7 +1010,7 @@ public class CarController : MonoBehaviour
         {
             Time.timeScale = 0;
         }
-        PauseButton.GetComponent<Button>().interactable = false;
+        PauseButton.interactable = false;
     }
     /// <summary>
     /// ResumeAmbulance() is for controlling ambulance during the game.
@@ -1018,7 +1018,7 @@ public class CarController : MonoBehaviour
     public void ResumeAmbulance()
     {
         Time.timeScale = 1;
-        PauseButton.GetComponent<Button>().interactable = true;
+        PauseButton.interactable = true;
     }
     /// <summary>
     /// ResetMinSpeed() is for adding new min speed to make ambulance fast after watching video.

@@ -32,7 +32,7 @@ public class Follwer : MonoBehaviour
                 }
                 else if(_cameraMode == 1)
                 {
-                    _followerTransform.position = new Vector3(_targetTransform.transform.position.x, _targetTransform.position.y, _targetTransform.transform.position.z) - new Vector3(DistanceX, DistanceY, DistanceZ);
+                    _followerTransform.position = new Vector3(_targetTransform.position.x, _targetTransform.position.y, _targetTransform.position.z) - new Vector3(DistanceX, DistanceY, DistanceZ);
                 }
                 
             }

@@ -260,7 +260,7 @@ public class GameManager : MonoBehaviour
         CircleTimer.sprite = CircleTimerSprites[0];
         CircleTimer.fillAmount = 1;
         _timer = CheckpointAddTime[_checkpointPointer++];
-        _decreasingAmount = (float)1 / _timer;
+        _decreasingAmount = 1f / _timer;
         CircleTimerText.text = Convert.ToString(_timer);
 
         while (!PauseTimer)

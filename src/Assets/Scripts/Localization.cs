@@ -26,7 +26,7 @@ public class Localization : MonoBehaviour
 	
 	public string GetLocalString (int menuId)
 	{
-		return _languages[PlayerPrefs.GetInt("Language")].menu.MenuStrings [System.Convert.ToInt32 (menuId)];
+		return _languages[PlayerPrefs.GetInt("Language")].menu.MenuStrings [menuId];
 	}
 	public class Language
 	{
