@@ -282,13 +282,13 @@ public class AIController : MonoBehaviour {
 		}
 	}
 
-	public int CheckForAvailability(int _roadnum, int _prio)
+	public int CheckForAvailability(int roadNumber, int priority)
 	{
-		if(!(_laneCheck.GetValue(_roadnum+_prio) || _laneCheck.GetValue(_roadnum+3+_prio)))
+		if(!(_laneCheck.GetValue(roadNumber+priority) || _laneCheck.GetValue(roadNumber+3+priority)))
 		{
 			return 0;
 		}
-		else if (!(_laneCheck.GetValue(_roadnum-_prio) || _laneCheck.GetValue(_roadnum+3-_prio)))
+		else if (!(_laneCheck.GetValue(roadNumber-priority) || _laneCheck.GetValue(roadNumber+3-priority)))
 		{
 			return 1;
 		}
@@ -321,27 +321,27 @@ public class AIController : MonoBehaviour {
         }
         else if (_roadPieceNumber%3 == 1)
 		{
-			int _priority;
+			int priority;
 			if(_transform.position.x>_ambulanceTransform.position.x)
 			{
-				_priority = -1;
+				priority = -1;
 			}
-			else {_priority = 1;}
-			int todo = CheckForAvailability(_roadPieceNumber, _priority);
+			else {priority = 1;}
+			int todo = CheckForAvailability(_roadPieceNumber, priority);
 			if(todo == 0) 
 			{
 				if(!_isCoroutineWorks)
 				{
-					StartCoroutine(ReplaceTheCar(waitTime,gameObject,_priority,_movementPower));
-					AiSignalsRef.StartCoroutine("SignalCoroutine",_priority);
+					StartCoroutine(ReplaceTheCar(waitTime,gameObject,priority,_movementPower));
+					AiSignalsRef.StartCoroutine("SignalCoroutine",priority);
 				}
 			}
 			else if(todo == 1)
 			{
 				if(!_isCoroutineWorks)
 				{
-					StartCoroutine(ReplaceTheCar(waitTime,gameObject,-_priority,_movementPower));
-					AiSignalsRef.StartCoroutine("SignalCoroutine",-_priority);
+					StartCoroutine(ReplaceTheCar(waitTime,gameObject,-priority,_movementPower));
+					AiSignalsRef.StartCoroutine("SignalCoroutine",-priority);
 				}
 			}
 			else
@@ -393,19 +393,19 @@ public class AIController : MonoBehaviour {
             }
             else if(_roadPieceNumber%3 == 1)
 			{
-				int _priority;
+				int priority;
 				if(_transform.position.x>_ambulanceTransform.position.x)
 				{
-					_priority = -1;
+					priority = -1;
 				}
-				else {_priority = 1;}
-				int todo = CheckForAvailability(_roadPieceNumber, _priority);
+				else {priority = 1;}
+				int todo = CheckForAvailability(_roadPieceNumber, priority);
 				if(todo == 0) 
 				{
 					if(!_isCoroutineWorks)
 					{
-						StartCoroutine(ReplaceTheCar(waitTime,gameObject,_priority,_movementPower));
-						AiSignalsRef.StartCoroutine("SignalCoroutine",_priority);
+						StartCoroutine(ReplaceTheCar(waitTime,gameObject,priority,_movementPower));
+						AiSignalsRef.StartCoroutine("SignalCoroutine",priority);
 
 					}
 				}
@@ -413,8 +413,8 @@ public class AIController : MonoBehaviour {
 				{
 					if(!_isCoroutineWorks)
 					{
-						StartCoroutine(ReplaceTheCar(waitTime,gameObject,-_priority,_movementPower));
-						AiSignalsRef.StartCoroutine("SignalCoroutine",-_priority);
+						StartCoroutine(ReplaceTheCar(waitTime,gameObject,-priority,_movementPower));
+						AiSignalsRef.StartCoroutine("SignalCoroutine",-priority);
 
 					}
 				}

@@ -142,7 +142,7 @@ public class CarController : MonoBehaviour
         _trackable = trackCase;
     }
 
-    string[] _checkpointStringContainer = new string[] {
+    string[] _achivementIdContainer = new string[] {
         FEARLESS,
         BRAVEHEART,
         PRODRIVER,
@@ -154,7 +154,7 @@ public class CarController : MonoBehaviour
 
     void Awake()
     {
-        _achivementBoolContainer = new bool[7];
+        _achivementBoolContainer = new bool[_achivementIdContainer.Length];
         FearlessFeedBack.SetActive(false);
         _trackable = true;
         _score = PlayerPrefs.GetInt("ScoreTemp");
@@ -611,11 +611,11 @@ public class CarController : MonoBehaviour
     /// </summary>
     public void CheckAchivements()
     {
-        for (int i = 0; i < _checkpointStringContainer.Length; i++)
+        for (int i = 0; i < _achivementIdContainer.Length; i++)
         {
             if (_achivementBoolContainer[i])
             {
-                Achivements.instance.UnlockAchievement(_checkpointStringContainer[i]);
+                Achivements.instance.UnlockAchievement(_achivementIdContainer[i]);
             }
         }
     }

@@ -188,10 +188,10 @@ public class GameManager : MonoBehaviour
     }
     public void AddRoad()
     {
-        int rand1 = Random.Range(0, _pointer);
-        GameObject road = Roads[rand1];
+        int roadIndex = Random.Range(0, _pointer);
+        GameObject road = Roads[roadIndex];
 
-        for (int i = rand1; i < Roads.Count - 1; i++)
+        for (int i = roadIndex; i < Roads.Count - 1; i++)
         {
             Roads[i] = Roads[i + 1];
         }
